@@ -360,7 +360,7 @@ public class GlavniMeni : MonoBehaviour {
         audio.PlayBtnClick();
         ZenvirixCMS.Instance.BuyRemoveAds();
     }
-    public void btnBuyUnlockAllItemsClick()
+    public void btnBuyUnlockAllClick()
     {
         audio.PlayBtnClick();
         ZenvirixCMS.Instance.BuyUnlockAll();
