@@ -25,6 +25,8 @@ public abstract class SceneTest
         Console.SetOut(output);
     }
 
+    protected string Said { get { return output.ToString(); } }
+
     protected static Vector2 Position(string name)
     {
         return GameObject.Find(name).GetComponent<RectTransform>().anchoredPosition;
