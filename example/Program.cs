@@ -15,7 +15,16 @@ public class Program
         BuildMenu();
         string line;
         while ((line = Console.ReadLine()) != null)
-            Run(line);
+        {
+            try
+            {
+                Run(line);
+            }
+            catch (Exception e) // as the engine does, an error is logged and the game goes on
+            {
+                Console.WriteLine("Error in '" + line + "': " + (e.InnerException ?? e).Message);
+            }
+        }
     }
 
     // The main menu scene, as GlavniMeni looks its objects up; its first frame runs.
