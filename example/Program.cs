@@ -102,9 +102,10 @@ public class Program
             return;
         string arg = words.Length > 1 ? words[1] : null;
         ScrollRectSnap snap = Engine.Scripts().OfType<ScrollRectSnap>().FirstOrDefault();
+        GameObject named = GameObject.Find(arg);
 
-        if (words[0] == "click" && GameObject.Find(arg)?.GetComponent<BtnClick>() != null)
-            GameObject.Find(arg).GetComponent<BtnClick>().OnClick();
+        if (words[0] == "click" && named?.GetComponent<BtnClick>() != null)
+            named.GetComponent<BtnClick>().OnClick();
         else if (words[0] == "esc")
             Engine.PressKey(KeyCode.Escape);
         else if (words[0] == "wait")
@@ -117,8 +118,8 @@ public class Program
             Step();
             snap.EndDrag();
         }
-        else if (words[0] == "show" && GameObject.Find(arg) != null)
-            Show(GameObject.Find(arg));
+        else if (words[0] == "show" && named != null)
+            Show(named);
         else if (!CallMethod(words[0], arg))
             Console.WriteLine("Unknown command or name: " + line);
         Step();
