@@ -260,9 +260,11 @@ namespace UnityEngine
             return objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
         }
 
-        // Drops the loaded scene's objects and coroutines before another level is built.
+        // Destroys the loaded scene's objects (OnDestroy for each script) and drops its coroutines before another level is built.
         public static void NewScene()
         {
+            foreach (MonoBehaviour script in Scripts())
+                Call(script, "OnDestroy");
             objects.Clear();
             waiting.Clear();
         }

@@ -36,6 +36,8 @@ public class MenuTests : SceneTest
         Application.loadedLevelName = "";
         Program.BuildMenu();
         Assert.Equal("", Application.loadedLevelName);
+        Program.Run("click btnPlay");
+        Assert.Equal(1, ClickCounter.clicks); // only the reloaded menu listens
     }
 
     [Fact]

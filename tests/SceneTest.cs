@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -18,7 +17,6 @@ public abstract class SceneTest
         PlayerPrefs.DeleteAll();
         GlavniMeni.bSplash = false;
         BtnClick.bEnabled = true;
-        typeof(BtnClick).GetField("OnBtnClick", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         ClickCounter.clicks = 0;
         Interfejs.SelectedRoom = 0;
         Application.loadedLevelName = "";

@@ -173,6 +173,12 @@ public class GlavniMeni : MonoBehaviour {
             audio.PlayBtnClick();
         }
     }
+
+    void OnDestroy()
+    {
+        BtnClick.OnBtnClick -= EvtOnBtnClick;
+    }
+
     public void btnExitClick() //on back in GlavniMeniu
     {
         ZenvirixCMS.Instance.ShowAd("Exit");
