@@ -140,7 +140,7 @@ public class ScrollRectSnap : MonoBehaviour
     {
         int selectedCharIndex = (minButtonNum += 1) % btns.Length;
         ScrolToIndex(selectedCharIndex);
-        selectedCharIndex = (selectedCharIndex += 1) % btns.Length;
+        selectedCharIndex = (selectedCharIndex + 1) % btns.Length;
 
         float curX = btns[selectedCharIndex].GetComponent<RectTransform>().anchoredPosition.x;
         float curY = btns[selectedCharIndex].GetComponent<RectTransform>().anchoredPosition.y;
