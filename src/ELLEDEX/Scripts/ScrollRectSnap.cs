@@ -31,9 +31,9 @@ public class ScrollRectSnap : MonoBehaviour
 
 
 
-        int selectedCharIndex = Interfejs.SelectedRoom - 1 < 0 ? btns.Length - 1 : Interfejs.SelectedRoom - 1;
+        int selectedRoomIndex = Interfejs.SelectedRoom - 1 < 0 ? btns.Length - 1 : Interfejs.SelectedRoom - 1;
 
-        SetToIndex(selectedCharIndex);
+        SetToIndex(selectedRoomIndex);
     }
 
 
@@ -138,14 +138,14 @@ public class ScrollRectSnap : MonoBehaviour
 
     public void Next()
     {
-        int selectedCharIndex = (minButtonNum += 1) % btns.Length;
-        ScrolToIndex(selectedCharIndex);
-        selectedCharIndex = (selectedCharIndex + 1) % btns.Length;
+        int selectedRoomIndex = (minButtonNum += 1) % btns.Length;
+        ScrolToIndex(selectedRoomIndex);
+        selectedRoomIndex = (selectedRoomIndex + 1) % btns.Length;
 
-        float curX = btns[selectedCharIndex].GetComponent<RectTransform>().anchoredPosition.x;
-        float curY = btns[selectedCharIndex].GetComponent<RectTransform>().anchoredPosition.y;
+        float curX = btns[selectedRoomIndex].GetComponent<RectTransform>().anchoredPosition.x;
+        float curY = btns[selectedRoomIndex].GetComponent<RectTransform>().anchoredPosition.y;
         Vector2 newAnchoredPos = new Vector2(curX + (btns.Length * btnDistanece), curY);
-        btns[selectedCharIndex].GetComponent<RectTransform>().anchoredPosition = newAnchoredPos;
+        btns[selectedRoomIndex].GetComponent<RectTransform>().anchoredPosition = newAnchoredPos;
 
 
 
@@ -157,16 +157,16 @@ public class ScrollRectSnap : MonoBehaviour
 
     public void Previous()
     {
-        int selectedCharIndex = (minButtonNum -= 1) < 0 ? btns.Length - 1 : minButtonNum;
-        ScrolToIndex(selectedCharIndex);
+        int selectedRoomIndex = (minButtonNum -= 1) < 0 ? btns.Length - 1 : minButtonNum;
+        ScrolToIndex(selectedRoomIndex);
 
-        selectedCharIndex = selectedCharIndex - 1 < 0 ? btns.Length - 1 : selectedCharIndex - 1;
+        selectedRoomIndex = selectedRoomIndex - 1 < 0 ? btns.Length - 1 : selectedRoomIndex - 1;
 
-        float curX = btns[selectedCharIndex].GetComponent<RectTransform>().anchoredPosition.x;
-        float curY = btns[selectedCharIndex].GetComponent<RectTransform>().anchoredPosition.y;
+        float curX = btns[selectedRoomIndex].GetComponent<RectTransform>().anchoredPosition.x;
+        float curY = btns[selectedRoomIndex].GetComponent<RectTransform>().anchoredPosition.y;
 
         Vector2 newAnchoredPos = new Vector2(curX - (btns.Length * btnDistanece), curY);
-        btns[selectedCharIndex].GetComponent<RectTransform>().anchoredPosition = newAnchoredPos;
+        btns[selectedRoomIndex].GetComponent<RectTransform>().anchoredPosition = newAnchoredPos;
 
     }
 
